@@ -13,6 +13,11 @@ public class FighterMovement : MonoBehaviour
         animator = GetComponent<Animator>();
     }
 
+    void Update()
+    {
+        HandleInput();
+    }
+
     public void HandleInput()
     {
         if (Input.GetAxis("Horizontal") > 0.1)
