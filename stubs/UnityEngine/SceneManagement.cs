@@ -57,11 +57,11 @@ namespace UnityEngine.SceneManagement
             Send("FixedUpdate");
             foreach (var body in Live<Rigidbody>())
                 body.Step();
-            foreach (var animator in Live<Animator>().Where(a => a.entered))
+            foreach (var animator in Live<Animator>().Where(a => a.entered && a.GetComponent<Collider>() != null))
             {
                 animator.entered = false;
                 foreach (var other in Live<Collider>())
-                    if (other.gameObject != animator.gameObject && animator.GetComponent<Collider>() != null
+                    if (other.gameObject != animator.gameObject
                         && Math.Abs(other.transform.position.x - animator.transform.position.x) <= 2 * Collider.radius)
                         animator.gameObject.SendMessage("OnTriggerEnter", other);
             }
