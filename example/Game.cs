@@ -35,7 +35,8 @@ public static class Game
         {
             var parts = word.Split('=', 2);
             var click = parts[0].Split('.', 2);
-            if (click.Length == 2 && GameObject.Find(click[0]) is GameObject target && target.SendMessage(click[1], parts.Length == 2 ? int.Parse(parts[1]) : null))
+            if (click.Length == 2 && int.TryParse(parts.Length == 2 ? parts[1] : "0", out int n)
+                && GameObject.Find(click[0]) is GameObject target && target.SendMessage(click[1], parts.Length == 2 ? n : null))
                 continue;
             if (click.Length == 1 && parts.Length == 2 && float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float held))
                 Input.axes[parts[0]] = held;
