@@ -103,6 +103,11 @@ public class GameTests
         Play("HorizontalP1=-1 Horizontal=1", "HorizontalP1=0 Horizontal=0");
         Assert.True(fighters[0].transform.position.x < -1.25f && fighters[0].transform.localScale.z < 0);
         Assert.True(fighters[1].transform.position.x > 1.25f && fighters[1].transform.localScale.z > 0);
+        Input.pressed.Add(KeyCode.F); // a frame drawn between two physics steps runs Update alone
+        fighters[0].gameObject.SendMessage("Update");
+        Assert.Equal("AttackA", fighters[0].GetComponent<Animator>().stateName);
+        Input.pressed.Clear();
+        Play("", "", "");
         foreach (var (keys, state) in new[] { ("W UpArrow", "Jump"), ("F K", "AttackA"), ("G L", "AttackB"), ("C Comma", "Block"), ("H Semicolon", "Idle") })
         {
             Play(keys);
@@ -117,7 +122,7 @@ public class GameTests
     {
         var fighters = Battle();
         Play(walkIn);
-        Play("F");
+        Play("F", "");
         Assert.Equal(75, fighters[1].health);
         Assert.Equal(34, fighters[0].counter);
         Assert.Equal(new[] { "AttackA", "Hit" }, fighters.Select(f => f.GetComponent<AudioSource>().clip.name));
@@ -127,7 +132,7 @@ public class GameTests
     public void HealthAndUltraBarsFollowTheFighters()
     {
         Battle();
-        Play("Horizontal=-1", "", "", "Horizontal=0 K");
+        Play("Horizontal=-1", "", "", "Horizontal=0 K", "");
         Assert.Equal(0.9f, Find<Image>("P1Health").fillAmount);
         Assert.Equal(0.2, Find<Slider>("P2Ultra").value, 3);
     }
@@ -137,7 +142,7 @@ public class GameTests
     {
         var fighters = Battle();
         Play(walkIn);
-        Play("F", "", "", "G", "", "", "F", "", "", "G");
+        Play("F", "", "", "G", "", "", "F", "", "", "G", "");
         Assert.Equal("Player 1 wins", Find<Image>("WinBanner").sprite.name);
         var ends = new[] { FighterStates.VICTORY, FighterStates.DEFEAT };
         Assert.Equal(ends, fighters.Select(f => f.currentState));
@@ -204,7 +209,7 @@ public class GameTests
     {
         var fighters = Battle("Selection.Select_Fighter_Player1=0");
         Play(walkIn);
-        Play("F");
+        Play("F", "");
         Assert.Equal(new[] { FighterStates.ATTACK, FighterStates.TAKE_HIT }, fighters.Select(f => f.currentState));
         Assert.Equal(new[] { 100f, 90f }, fighters.Select(f => f.health));
     }
@@ -217,7 +222,7 @@ public class GameTests
         Play("H", "", "", "F", "", "", "G", "", "", "F", "", "");
         Assert.Equal(100, fighters[0].counter);
         Assert.Equal(25, fighters[1].health);
-        Play("H");
+        Play("H", "");
         Assert.Equal(0, fighters[1].health);
     }
 
@@ -227,7 +232,7 @@ public class GameTests
         var fighters = Battle();
         Play("F", "", "");
         Play(walkIn);
-        Play("F Comma", "", "", "F", "G");
+        Play("F Comma", "", "", "F", "G", "");
         Assert.Equal(75, fighters[1].health);
     }
 }

@@ -41,7 +41,7 @@ public class Fighter : MonoBehaviour
         
     }
 
-    void FixedUpdate() {
+    void Update() {
         if (!gameOver && !paused)
         {
             if (isPlayer1)
@@ -52,6 +52,12 @@ public class Fighter : MonoBehaviour
             {
                 HandleInputP2();
             }
+        }
+    }
+
+    void FixedUpdate() {
+        if (!gameOver && !paused)
+        {
             HandleMovement();
         }
     }
