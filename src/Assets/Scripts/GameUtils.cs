@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class GameUtilis : MonoBehaviour
+public class GameUtils : MonoBehaviour
 {
     public static void playSound(AudioClip clip, AudioSource audioPlayer) {
         audioPlayer.Stop();

@@ -9,12 +9,12 @@ public class HitCollider : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        Fighter oppennt = other.gameObject.GetComponentInParent<Fighter>();
-        if ( oppennt!= null && oppennt!= owner && owner.isAttacking())
+        Fighter opponent = other.gameObject.GetComponentInParent<Fighter>();
+        if ( opponent!= null && opponent!= owner && owner.isAttacking())
         {
-            oppennt.hurt(damage);
+            opponent.hurt(damage);
             owner.charge(charge);
-            Debug.Log("hit" + oppennt);
+            Debug.Log("hit" + opponent);
         }
     }
 }

@@ -66,7 +66,7 @@ public class Fighter : MonoBehaviour
      */
 
     public void playSound(AudioClip sound) {
-        GameUtilis.playSound(sound, this.audioPlayer);
+        GameUtils.playSound(sound, this.audioPlayer);
     }
 
     /***
