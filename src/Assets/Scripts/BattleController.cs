@@ -97,15 +97,13 @@ public class BattleController : MonoBehaviour
 
         if (battleStarted && !battleEnded){
             if (p1HealthVal <= 0) {
-                int index = 1;
-                winner(index);
+                winner(1);
                 Debug.Log("p1Helath: " + p1HealthVal);
                 battleEnded = true;
             }
 
             if (p2HealthVal <= 0) {
-                int index = 0;
-                winner(index);
+                winner(0);
                 Debug.Log("p2Helath: " + p2HealthVal);
                 battleEnded = true;
             }
